@@ -3,7 +3,6 @@ using System.Drawing;
 using SGP.XUtility;
 using SGP.XSpace;
 using SGP.Baltie;
-using SGP.XMediaPlayer;
 using System.Diagnostics;
 using System.Security.AccessControl;
 using System.Security.Principal;

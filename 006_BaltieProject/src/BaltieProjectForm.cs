@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using SGP.Baltie;
 using SGP.XSpace;
 using SGP.XUtility;
-using SGP.XUtility.XMath;
 
 namespace BaltieProject
 {
@@ -149,13 +148,13 @@ namespace BaltieProject
       }
       ((XViewportInputPanel)this.Panel).WaitForKey();
 
-      baltie1.SetPosition(RandomGenerator.Random(0, 9), 5, RandomGenerator.Random(0,9));
+      baltie1.SetPosition(XMath.Random(0, 9), 5, XMath.Random(0,9));
       baltie1.Conjure("SGP.66.sgpm");
 
       for (int i = 0; i < 5; )
       {
-        MrX[i] = RandomGenerator.Random(0, 9);
-        MrZ[i] = RandomGenerator.Random(0, 9);
+        MrX[i] = XMath.Random(0, 9);
+        MrZ[i] = XMath.Random(0, 9);
 
         baltie1.SetPosition(MrX[i], 5, MrZ[i]);
 
