@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
@@ -13,14 +14,34 @@ using Xunit;
 // keys through its window's own key handling and waits for what the program does.
 internal sealed class Run : IDisposable
 {
-	private readonly Thread main;
+	// Mono posts the quit message of Application.Exit to the first thread that ran a message loop,
+	// so the programs run one after another on that one thread; a quit message that comes after
+	// its window closed is taken there before the next program starts.
+	private static readonly BlockingCollection<Action> mains = new BlockingCollection<Action>();
+	private readonly ManualResetEventSlim ended = new ManualResetEventSlim();
 	public readonly BaltieForm Form;
+
+	static Run()
+	{
+		var thread = new Thread(() =>
+		{
+			foreach (Action main in mains.GetConsumingEnumerable())
+				main();
+		});
+		thread.IsBackground = true;
+		thread.SetApartmentState(ApartmentState.STA);
+		thread.Start();
+	}
 
 	public Run(Action programMain)
 	{
-		main = new Thread(() => programMain());
-		main.SetApartmentState(ApartmentState.STA);
-		main.Start();
+		mains.Add(() =>
+		{
+			programMain();
+			SGP.XSpace.XSpace.JoinAnimationThreads();
+			Application.DoEvents();
+			ended.Set();
+		});
 		Until(() => Application.OpenForms.OfType<BaltieForm>().Any(form => form.IsHandleCreated));
 		Form = Application.OpenForms.OfType<BaltieForm>().First();
 	}
@@ -32,12 +53,15 @@ internal sealed class Run : IDisposable
 			return Form.BaltieSpace.Cells.TryGetValue((x, y, z), out var models) ? models.ToArray() : new string[0];
 	}
 
-	// Holds the key down for a moment, as a person does.
-	public void Press(Keys key)
+	// One key after another, each held down for a moment, as a person does.
+	public void Press(params Keys[] keys)
 	{
-		Handle("OnKeyDown", new KeyEventArgs(key));
-		Thread.Sleep(200);
-		Handle("OnKeyUp", new KeyEventArgs(key));
+		foreach (Keys key in keys)
+		{
+			Handle("OnKeyDown", new KeyEventArgs(key));
+			Thread.Sleep(200);
+			Handle("OnKeyUp", new KeyEventArgs(key));
+		}
 	}
 
 	public void Type(string text)
@@ -55,9 +79,10 @@ internal sealed class Run : IDisposable
 		Assert.True(done(), "timed out");
 	}
 
+	// Main has returned and every animation thread has ended.
 	public bool Ended()
 	{
-		return main.Join(TimeSpan.FromSeconds(10));
+		return ended.Wait(TimeSpan.FromSeconds(10));
 	}
 
 	public void Close()
@@ -67,15 +92,15 @@ internal sealed class Run : IDisposable
 
 	public void Dispose()
 	{
-		if (main.IsAlive)
+		if (!ended.IsSet)
 			Close();
-		main.Join();
+		Ended();
 	}
 
 	private void Handle(string handler, EventArgs e)
 	{
 		MethodInfo method = typeof(Control).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance);
-		if (main.IsAlive)
+		if (!ended.IsSet)
 			Form.BeginInvoke(new Action(() => method.Invoke(Form.Panel, new object[] { e })));
 	}
 }

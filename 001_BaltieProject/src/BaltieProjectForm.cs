@@ -83,7 +83,7 @@ namespace BaltieProject
 			XAnimationThread _AnimationThread3 = new XAnimationThread(delegate(IXThread thisThread)
 			{
 				for(int i = 0; i < 4; i++){
-					rada(baltie0, "47");
+					rada(baltie0, "SGP.47.sgpm");
 					baltie0.Go();
 					baltie0.TurnLeft();
 				}
@@ -98,7 +98,7 @@ namespace BaltieProject
 				baltie1.GoUp();
 				for (int i = 0; i < 4; i++)
 				{
-					rada(baltie1, "48");
+					rada(baltie1, "SGP.48.sgpm");
 					baltie1.Go();
 					baltie1.TurnLeft();
 				}
@@ -205,12 +205,12 @@ namespace BaltieProject
 							baltie3.Unconjure();
 							baltie3.Conjure("SGP.46.sgpm");
 							pocet_dveri += 1;
-							for(int i = 0; i < 2; i++){
-								baltie3.TurnRight();
-								
-							}
-							baltie3.Speed = 7;
 						}
+						for(int i = 0; i < 2; i++){
+							baltie3.TurnRight();
+							
+						}
+						baltie3.Speed = 7;
 						
 					}
 				}
