@@ -133,15 +133,16 @@ namespace SGP.XSpace
 			}
 		}
 
-		// The screen point of a place given in cells; z grows upwards.
+		// The screen point of a place given in cells; z grows upwards, so a cell's top left corner
+		// is at (x, z + 1).
 		private static PointF ToScreen(float x, float z)
 		{
-			return new PointF((x + First) * CellSize, (16 - First - z) * CellSize);
+			return new PointF((x + First) * CellSize, (17 - First - z) * CellSize);
 		}
 
 		private void DrawModel(Graphics g, string model, int x, int z, Color border)
 		{
-			PointF corner = ToScreen(x, z);
+			PointF corner = ToScreen(x, z + 1);
 			var square = new RectangleF(corner.X + 1, corner.Y + 1, CellSize - 2, CellSize - 2);
 			g.FillRectangle(Brushes.Gainsboro, square);
 			using (var pen = new Pen(border, 2))
@@ -152,7 +153,7 @@ namespace SGP.XSpace
 		private void DrawBaltie(Graphics g, SGP.Baltie.Baltie baltie)
 		{
 			int x = baltie.X / 2, z = baltie.Z / 2;
-			PointF corner = ToScreen(x, z);
+			PointF corner = ToScreen(x, z + 1);
 			if (baltie.Character != null)
 				DrawModel(g, baltie.Character, x, z, baltie.Color);
 			else
