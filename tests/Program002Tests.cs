@@ -2,7 +2,6 @@ extern alias p002;
 using System.Linq;
 using System.Windows.Forms;
 using SGP.Baltie;
-using SGP.XSpace;
 using Xunit;
 
 public class Program002Tests
