@@ -109,7 +109,7 @@ namespace SGP.XSpace
 				foreach (var cell in space.Cells)
 				{
 					(int x, int y, int z) = cell.Key;
-					if (cell.Value.Count > 0 && (!top.TryGetValue((x, z), out var seen) || seen.Item1 <= y))
+					if (!top.TryGetValue((x, z), out var seen) || seen.Item1 <= y)
 						top[(x, z)] = (y, cell.Value[cell.Value.Count - 1]);
 				}
 				foreach (var column in top)

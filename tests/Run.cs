@@ -10,7 +10,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Starts a program through its own Main on a thread of its own, as the process does, presses
+// Starts a program through its own Main on the one UI thread below, as the process does, presses
 // keys through its window's own key handling and waits for what the program does.
 internal sealed class Run : IDisposable
 {
