@@ -9,41 +9,38 @@ public class Program007Tests
 	[Fact]
 	public void LaysTheChessboardPlacesTheGiftAndJumpsToIt()
 	{
-		// Some layouts make the search circle for ever, as it is written: start again then.
-		for (int attempt = 0; attempt < 25; attempt++)
-			using (var run = new Run(p007::BaltieProject.BaltieProjectForm.Main))
+		using (var run = new Run(p007::BaltieProject.BaltieProjectForm.Main))
+		{
+			run.Type("7");
+			Baltie baltie = run.Form.Baltie;
+			(int, int) Gift()
 			{
-				run.Type("5");
-				Baltie baltie = run.Form.Baltie;
-				(int, int) Gift()
-				{
-					lock (run.Form.BaltieSpace)
-						return run.Form.BaltieSpace.Cells.Where(cell => cell.Value.Contains("SGP.80.sgpm")).Select(cell => (cell.Key.Item1, cell.Key.Item3)).FirstOrDefault();
-				}
-				run.Until(() => Gift() != (0, 0));
-				var gift = Gift();
-				for (int x = 0; x < 5; x++)
-					for (int z = 1; z <= 5; z++)
-					{
-						Assert.Equal((x + z) % 2 == 1 ? "SGP.91.sgpm" : "SGP.6.sgpm", run.At(x, 0, z)[0]);
-						Assert.Equal(1, run.At(x, 0, z).Length - (gift == (x, z) ? 1 : 0));
-					}
-				Assert.Equal(25, run.Form.BaltieSpace.Cells.Count);
-				(int x0, int z0) = (baltie.X / 2, baltie.Z / 2);
-				Assert.InRange(x0, 0, 4);
-				Assert.InRange(z0, 1, 5);
-				Assert.NotEqual(gift.Item1, x0);
-				Assert.NotEqual(gift.Item2, z0);
-				run.Press(Keys.Space);
-				if (!run.Within(() => run.At(gift.Item1, 0, gift.Item2).SequenceEqual(new[] { "SGP.57.sgpm" }), 3))
-					continue;
-				Assert.Equal(gift, (baltie.X / 2, baltie.Z / 2));
-				Assert.Equal(new[] { "SGP.32.sgpm" }, run.At(x0, 0, z0));
-				run.Press(Keys.Space);
-				Assert.True(run.Ended());
-				return;
+				lock (run.Form.BaltieSpace)
+					return run.Form.BaltieSpace.Cells.Where(cell => cell.Value.Contains("SGP.80.sgpm")).Select(cell => (cell.Key.Item1, cell.Key.Item3)).FirstOrDefault();
 			}
-		Assert.Fail("no layout reached the gift");
+			run.Until(() => Gift() != (0, 0));
+			var gift = Gift();
+			for (int x = 0; x < 7; x++)
+				for (int z = 1; z <= 7; z++)
+				{
+					Assert.Equal((x + z) % 2 == 1 ? "SGP.91.sgpm" : "SGP.6.sgpm", run.At(x, 0, z)[0]);
+					Assert.Equal(1, run.At(x, 0, z).Length - (gift == (x, z) ? 1 : 0));
+				}
+			Assert.Equal(49, run.Form.BaltieSpace.Cells.Count);
+			Assert.InRange(baltie.X / 2, 0, 6);
+			Assert.InRange(baltie.Z / 2, 1, 7);
+			Assert.NotEqual(gift.Item1, baltie.X / 2);
+			Assert.NotEqual(gift.Item2, baltie.Z / 2);
+			// Three columns and one row from the gift: the search must not circle it.
+			int x0 = gift.Item1 + (gift.Item1 < 3 ? 3 : -3), z0 = gift.Item2 + (gift.Item2 < 3 ? 1 : -1);
+			baltie.SetPosition(x0, 0, z0);
+			run.Press(Keys.Space);
+			run.Until(() => run.At(gift.Item1, 0, gift.Item2).SequenceEqual(new[] { "SGP.57.sgpm" }), 20);
+			Assert.Equal(gift, (baltie.X / 2, baltie.Z / 2));
+			Assert.Equal(new[] { "SGP.32.sgpm" }, run.At(x0, 0, z0));
+			run.Press(Keys.Space);
+			Assert.True(run.Ended());
+		}
 	}
 
 	[Fact]

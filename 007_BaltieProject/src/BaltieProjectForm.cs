@@ -117,7 +117,8 @@ public class BaltieProjectForm: BaltieForm
 		ČarujDárek(StranaŠachovnice);
 		Panel.WaitForKey();
 		while(NenašelDárek()){
-			if (Math.Abs(BaltieZ()-Zdárek) < Math.Abs(BaltieX()-Xdárek)){
+			// V řadě či sloupci dárku skáče dvě pole napříč, jinak by kroužil kolem dárku.
+			if (BaltieX() == Xdárek || BaltieZ() != Zdárek && Math.Abs(BaltieZ()-Zdárek) < Math.Abs(BaltieX()-Xdárek)){
 				OtočSeverJih();
 				baltie0.GoUp();
 				baltie0.Go();
