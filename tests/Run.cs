@@ -73,15 +73,10 @@ internal sealed class Run : IDisposable
 
 	public void Until(Func<bool> done, double seconds = 60)
 	{
-		Assert.True(Within(done, seconds), "timed out");
-	}
-
-	public bool Within(Func<bool> done, double seconds)
-	{
 		Stopwatch watch = Stopwatch.StartNew();
 		while (!done() && watch.Elapsed.TotalSeconds < seconds)
 			Thread.Sleep(20);
-		return done();
+		Assert.True(done(), "timed out");
 	}
 
 	// Main has returned and every animation thread has ended.
