@@ -64,8 +64,11 @@ internal sealed class Run : IDisposable
 		}
 	}
 
+	// Waits for the panel's prompt, as a person does, then types the text and Enter.
 	public void Type(string text)
 	{
+		FieldInfo prompt = typeof(SGP.XSpace.XViewportInputPanel).GetField("prompt", BindingFlags.NonPublic | BindingFlags.Instance);
+		Until(() => { lock (Form.BaltieSpace) return prompt.GetValue(Form.Panel) != null; });
 		foreach (char c in text)
 			Handle("OnKeyPress", new KeyPressEventArgs(c));
 		Press(Keys.Enter);
