@@ -324,7 +324,7 @@ auto();
 
 
 
-        ((XViewportInputPanel)Panel).WaitForKey();
+        Panel.WaitForKey();
 
 
 
@@ -336,12 +336,12 @@ baltie0.SetCharacter("SGP.84.sgpm");
    // The loop has no exit condition, so this method returns only through an exception, such as a
    // thread abort that Animation catches.
    for (int i = 0; true; i++) {
-        ((XViewportInputPanel)Panel).InputQueue.WaitForInput();
-        ((XViewportInputPanel)Panel).InputQueue.ClearInputQueue();
+        Panel.InputQueue.WaitForInput();
+        Panel.InputQueue.ClearInputQueue();
         // Up steps forward and Left or Right turn in place; every other key is ignored.
-        if (((XViewportInputPanel)Panel).InputQueue.LastKey == Keys.Up) baltie0.Go();
-        if (((XViewportInputPanel)Panel).InputQueue.LastKey == Keys.Left) baltie0.TurnLeft();
-        if (((XViewportInputPanel)Panel).InputQueue.LastKey == Keys.Right) baltie0.TurnRight();
+        if (Panel.InputQueue.LastKey == Keys.Up) baltie0.Go();
+        if (Panel.InputQueue.LastKey == Keys.Left) baltie0.TurnLeft();
+        if (Panel.InputQueue.LastKey == Keys.Right) baltie0.TurnRight();
           }
 }
 }

@@ -55,7 +55,7 @@ namespace BaltieProject {
             baltie0.Show();
             baltie0.Speed = 9;
             sachovnice();
-            ((SGP.XSpace.XViewportInputPanel) Panel).WaitForKey();
+            Panel.WaitForKey();
         }
 
         private void sachovnice() {

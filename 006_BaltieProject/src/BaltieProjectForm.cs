@@ -127,7 +127,7 @@ namespace BaltieProject
       baltie0.Show();
       A();
       B();
-      ((XViewportInputPanel)Panel).WaitForKey();
+      Panel.WaitForKey();
     }
     
     private void A()
@@ -146,7 +146,7 @@ namespace BaltieProject
         }
         z++;
       }
-      ((XViewportInputPanel)this.Panel).WaitForKey();
+      this.Panel.WaitForKey();
 
       baltie1.SetPosition(XMath.Random(0, 9), 5, XMath.Random(0,9));
       baltie1.Conjure("SGP.66.sgpm");
@@ -274,9 +274,9 @@ namespace BaltieProject
         private void kou()
         {
             XSprite k = this.Panel.Primitives.AddSphere(baltie0.X + 1, 2f, baltie0.Z + 1, 0.3f, System.Drawing.Color.FromArgb(255, 0, 0), true);
-            ((XViewportInputPanel)Panel).WaitForKey(2);
+            Panel.WaitForKey(2);
             k.SetVelocity(0, 1f, 0);
-            ((XViewportInputPanel)Panel).WaitForKey(8);
+            Panel.WaitForKey(8);
             k.SetVelocity(0, 0, 0);
             k.Visible = !k.Visible;
 
@@ -307,7 +307,7 @@ namespace BaltieProject
             {
                 baltie0.Go();
             }
-            ((XViewportInputPanel)Panel).WaitForKey();
+            Panel.WaitForKey();
         }
     }
 }
