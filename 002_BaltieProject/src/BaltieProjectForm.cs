@@ -4,8 +4,6 @@ using SGP.XUtility;
 using SGP.XSpace;
 using SGP.Baltie;
 using System.Diagnostics;
-using System.Security.AccessControl;
-using System.Security.Principal;
 using System.Threading;
 using System.Windows.Forms;
 

@@ -8,7 +8,6 @@ using System.Drawing.Drawing2D;
 using SGP.XUtility;
 using SGP.XSpace;
 using SGP.Baltie;
-using BaltieProject;
 
 
 public class BaltieProjectForm : BaltieForm {

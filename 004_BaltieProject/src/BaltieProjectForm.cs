@@ -1,5 +1,3 @@
-using System.Runtime.CompilerServices;
-
 using System;
 using SGP.Baltie;
 using SGP.XUtility;
