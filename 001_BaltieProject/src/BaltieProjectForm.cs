@@ -224,9 +224,7 @@ namespace BaltieProject
 			Panel.WaitForKey();
 		}
 
-		private void rada(Baltie barva_baltika, string predmet){
-			Baltie baltie = barva_baltika;
-
+		private void rada(Baltie baltie, string predmet){
 			for(int i = 0; i < 4; i++){
 				baltie.Conjure(predmet);
 				baltie.TurnRight();
