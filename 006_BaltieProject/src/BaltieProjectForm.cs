@@ -125,12 +125,12 @@ namespace BaltieProject
     private void MainAnimationThread()
     {
       baltie0.Show();
-      A();
-      B();
+      Krajina();
+      HledejMraky();
       Panel.WaitForKey();
     }
     
-    private void A()
+    private void Krajina()
     {
       int x = 0, z = 0;
       baltie1.Speed = 10;
@@ -169,7 +169,7 @@ namespace BaltieProject
 
     }
 
-        private void B()
+        private void HledejMraky()
         {
             baltie0.Speed = 9;
             baltie0.Go();
@@ -192,7 +192,7 @@ namespace BaltieProject
                             baltie0.GoDown();
                         }
                         baltie0.Go();
-                        kou();
+                        Sestrel();
                         baltie0.Speed = 9;
                         baltie0.Go();
                         i++;
@@ -237,7 +237,7 @@ namespace BaltieProject
                                 baltie0.GoDown();
                             }
                             baltie0.Go();
-                            kou();
+                            Sestrel();
                             baltie0.Speed = 9;
                             baltie0.Go();
                             i++;
@@ -271,7 +271,7 @@ namespace BaltieProject
 
         }
 
-        private void kou()
+        private void Sestrel()
         {
             XSprite k = this.Panel.Primitives.AddSphere(baltie0.X + 1, 2f, baltie0.Z + 1, 0.3f, System.Drawing.Color.FromArgb(255, 0, 0), true);
             Panel.WaitForKey(2);
