@@ -121,7 +121,6 @@ namespace BaltieProject
                 baltie0.GoDown();
             }
             baltie0.Speed = 9;
-            baltie0.Speed = 9;
             for (int d = 0; d < 5; d++)
             {
                 baltie0.Recede();
