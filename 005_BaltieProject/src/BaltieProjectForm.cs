@@ -108,13 +108,9 @@ namespace BaltieProject {
             baltie0.Show();
             baltie0.Go();
             baltie0.TurnRight();
-            // 6
             for (int i = 0; i < 2; i++) {
-                // 7
                 for (int j = 0; j < 4; j++) {
-                    // 8
                     for (int n = 0; n < 4; n++) {
-                        // 10
                         baltie0.Conjure(@"SGP.47.sgpm");
                         baltie0.TurnLeft();
                         baltie0.Go();
@@ -134,7 +130,6 @@ namespace BaltieProject {
             baltie0.Go();
             baltie0.Go();
             baltie0.TurnLeft();
-            // 19
             baltie0.SendText(baltie1, "done");
             baltie0.SendText(baltie2, "done");
             baltie0.WaitForText(baltie1, "done");
@@ -223,9 +218,7 @@ namespace BaltieProject {
             baltie1.TurnLeft();
             baltie1.GoUp();
             baltie1.GoUp();
-            // 4
             for (int i = 0; i < 4; i++) {
-                // 5
                 for (int j = 0; j < 4; j++) {
                     baltie1.Conjure(@"SGP.48.sgpm");
                     baltie1.TurnRight();
@@ -240,7 +233,6 @@ namespace BaltieProject {
             baltie1.TurnRight();
             baltie1.Go();
             baltie1.TurnLeft();
-            // 19
             baltie1.SendText(baltie0, "done");
             baltie1.SendText(baltie2, "done");
             baltie1.WaitForText(baltie0, "done");
@@ -264,9 +256,7 @@ namespace BaltieProject {
             baltie2.Go();
             baltie2.TurnRight();
             // 9 každá krychle bude označena červeným bodem ve své spodní části
-            // 12
             for (int i = 0; i < 2; i++) {
-                // 13
                 baltie2.Conjure(@"SGP.41.sgpm");
                 for (int j = 0; j < 2; j++) {
                     baltie2.TurnLeft();
@@ -329,7 +319,6 @@ namespace BaltieProject {
                 baltie2.Go();
             }
             baltie2.TurnLeft();
-            // 19
             baltie2.WaitForText(baltie1, "done");
             baltie2.WaitForText(baltie0, "done");
             Panel.WaitForKey();
