@@ -169,7 +169,7 @@ namespace SGP.Baltie
 			BaltieSpace.Add(Baltie);
 			Panel = new XViewportInputPanel(BaltieSpace) { Dock = DockStyle.Fill };
 			Controls.Add(Panel);
-			ClientSize = new Size(17 * XViewportInputPanel.CellSize, 17 * XViewportInputPanel.CellSize);
+			ClientSize = new Size(XViewportInputPanel.Cells * XViewportInputPanel.CellSize, XViewportInputPanel.Cells * XViewportInputPanel.CellSize);
 		}
 
 		protected override void OnShown(EventArgs e)

@@ -13,7 +13,8 @@ namespace SGP.XSpace
 	public class XViewportInputPanel : Control
 	{
 		internal const int CellSize = 30;
-		// The cells drawn run from -First to 16 - First in x and z.
+		// The cells drawn run from -First to Cells - 1 - First in x and z.
+		internal const int Cells = 17;
 		private const int First = 3;
 
 		private readonly XSpace space;
@@ -137,7 +138,7 @@ namespace SGP.XSpace
 		// is at (x, z + 1).
 		private static PointF ToScreen(float x, float z)
 		{
-			return new PointF((x + First) * CellSize, (17 - First - z) * CellSize);
+			return new PointF((x + First) * CellSize, (Cells - First - z) * CellSize);
 		}
 
 		private void DrawModel(Graphics g, string model, int x, int z, Color border)
